@@ -22,7 +22,7 @@ public class ButtonChangeCamera : UnityEngine.MonoBehaviour
         // A menuStatus left at 0 falls back to the swipe menu.
         if (menuStatus == 0)
         {
-            MenuStateManager.getManager().setState(MenuStatus.SWIPE_MENU);
+            MenuStateManager.getManager().setState(MenuStateManager.SWIPE_MENU);
         }
         else
         {
