@@ -79,9 +79,9 @@ public static class Player
         }
         else
         {
-            Host.SetTouches(Finger(0, point.Value, TouchPhase.Began));
+            Host.SetTouches(Finger(point.Value, TouchPhase.Began));
             Frame();
-            Host.SetTouches(Finger(0, point.Value, TouchPhase.Ended));
+            Host.SetTouches(Finger(point.Value, TouchPhase.Ended));
             Frame();
             Frame();
         }
@@ -128,13 +128,13 @@ public static class Player
             var center = middle + delta * k;
             var half = new Vector2(100 + spread / 2 * k, 0);
             var phase = i == 0 ? TouchPhase.Began : i > steps ? TouchPhase.Ended : TouchPhase.Moved;
-            Host.SetTouches(Finger(0, center - half, phase), Finger(1, center + half, phase));
+            Host.SetTouches(Finger(center - half, phase), Finger(center + half, phase));
             Frame();
         }
         Frame();
     }
 
-    static Touch Finger(int id, Vector2 position, TouchPhase phase) => new Touch { fingerId = id, position = position, phase = phase };
+    static Touch Finger(Vector2 position, TouchPhase phase) => new Touch { position = position, phase = phase };
 
     /// <summary>Steps one frame, then prints a new scene, a new score and tiles newly thrown.</summary>
     public static void Frame()

@@ -249,7 +249,6 @@ namespace UnityEngine
 
     public struct Touch
     {
-        public int fingerId;
         public Vector2 position;
         public TouchPhase phase;
     }
@@ -324,7 +323,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Collider collider;
-        public Vector3 point;
         public float distance;
     }
 
@@ -363,7 +361,7 @@ namespace UnityEngine
             hitInfo = default;
             foreach (var box in Object.FindObjectsOfType<BoxCollider>())
                 if (box.Hit(ray) is float distance && (hitInfo.collider == null || distance < hitInfo.distance))
-                    hitInfo = new RaycastHit { collider = box, distance = distance, point = ray.origin + ray.direction * distance };
+                    hitInfo = new RaycastHit { collider = box, distance = distance };
             return hitInfo.collider != null;
         }
     }
