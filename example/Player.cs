@@ -49,7 +49,7 @@ public static class Player
                 TwoFingers(new Vector2(numbers[0], numbers[1]), numbers[2]);
                 break;
             case "wait" when numbers?.Length == 1:
-                for (var i = 0; i < numbers[0] / Time.frameTime; i++)
+                for (var i = 0; i < Math.Round(numbers[0] / Time.frameTime); i++)
                     Frame();
                 break;
             case "show" when words.Length == 1:
