@@ -110,7 +110,7 @@ public class MahjongScene : UnityEngine.MonoBehaviour
             //2. pairing all tiles
             for (var i=0; i < numberOfPairs; i++)
             {
-                    var randIndex = UnityEngine.Random.Range(0, pairing.length-1);
+                    var randIndex = UnityEngine.Random.Range(0, pairing.length);
 
                     // tileA gets its id before the partner lookup. getTileUsingMarker only returns
                     // tiles with id 0, so it can never hand back tileA itself.

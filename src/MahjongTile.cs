@@ -163,7 +163,11 @@ public class MahjongTile
                     myFactory.gameStateManager.scoreManager.tileAssignedCorrectly();
                 }
                 
-                // tile selected is (tile.id == this.id)
+                // tile selected is (tile.id == this.id). The pair leaves play now, so taps during
+                // the lift neither score it again nor select it.
+                active = false;
+                tile.active = false;
+                tile.selected = false;
                 savedTile = tile;
                 // Each tile of the pair keeps the other, so both boxes can recognise their partner
                 // in OnCollisionEnter.
@@ -205,7 +209,7 @@ public class MahjongTile
         myFactory.animationLovingTiles(box, savedTile.box);
 
         // Each match deactivates two tiles, and the score screen appears when none remain.
-        if (0 == myFactory.getNumberOfActiveTiles())
+        if (0 == myFactory.getNumberOfActiveTiles() && null != myFactory.gameStateManager)
         {
             myFactory.gameStateManager.showScoreScreen();
         }

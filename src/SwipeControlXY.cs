@@ -72,9 +72,9 @@ public class SwipeControlXY : MonoBehaviour
 	public void  Setup (){
 		
 		// Inverse of the pixels per step. With the default 200 px, a 200 px drag along x moves the
-		// value by one step.
-		partFactor.x = (1f / pxDistBetweenValues.x);
-		partFactor.y = (1f / pxDistBetweenValues.y);
+		// value by one step. A zero distance keeps that axis still.
+		partFactor.x = pxDistBetweenValues.x == 0 ? 0 : (1f / pxDistBetweenValues.x);
+		partFactor.y = pxDistBetweenValues.y == 0 ? 0 : (1f / pxDistBetweenValues.y);
 		
 		smoothValue.x = Mathf.Round(currentValue.x);
 		smoothValue.y = Mathf.Round(currentValue.y);

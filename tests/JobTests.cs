@@ -28,6 +28,7 @@ public class JobTests : GameTest
     public void DragScrollsTheLevelButtonsOnlyInTheSwipeMenu()
     {
         var swipe = Find<SwipeControlXY>("swipePanel");
+        swipe.pxDistBetweenValues.y = 0;
         Run("wait 0.5", "drag 800 300 300 300", "wait 1");
         Assert.Equal(0, swipe.currentValue.x);
         Assert.Equal(0, Find("swipePanel").transform.position.x, 2);
@@ -38,6 +39,10 @@ public class JobTests : GameTest
         // A click on the left half steps back.
         Run("drag 100 300 100 300");
         Assert.Equal(0, swipe.currentValue.x);
+        // Held down, a finger moves nothing along the y axis that is turned off.
+        Host.SetMouse(new Vector2(500, 300), true);
+        Player.Frame();
+        Assert.Equal(0, swipe.smoothValue.y);
     }
 
     [Fact]
@@ -74,7 +79,8 @@ public class JobTests : GameTest
         Assert.False(Selected(target));
         Assert.Equal(0, Find(target.ToString()).transform.position.z, 1);
 
-        Run("tap " + target, "tap " + native, "wait 1");
+        // A second tap during the lift scores nothing more.
+        Run("tap " + target, "tap " + native, "tap " + native, "wait 1");
         Assert.Equal("100", Text("scoreText"));
         Assert.True(Thrown(target) && Thrown(native));
         // Lifted together, flown at each other, bounced down and away.
