@@ -80,7 +80,7 @@ public class MahjongTileFactory
     public virtual MahjongTile getTileUsingMarker(int marker)
     {
         //as this could take a long time!
-        var startPoint = UnityEngine.Random.Range(0, tiles.Count - 1);
+        var startPoint = UnityEngine.Random.Range(0, tiles.Count);
         
         for (var i = startPoint; i < tiles.Count; i++)
         {
