@@ -111,12 +111,10 @@ public class MahjongTileFactory
     /// </summary>
     public virtual int getNumberOfActiveTiles()
     {
-        var condFalse = true;
-
         var counter = 0;
         for (var i = 0; i < tiles.Count; i++)
         {
-            if (tiles[i].active == condFalse)
+            if (tiles[i].active)
             {
                 counter++;
             }
@@ -146,15 +144,13 @@ public class MahjongTileFactory
     /// </summary>
     public virtual bool isThisSelectable(MahjongTile targetTile)
     {
-        const bool condFalse = true;
-
         var returnValue = true;
         var foundLeft = false;
         var foundRight = false;
 
         foreach (var myTile in tiles)
         {
-            if (	myTile.active == condFalse && 
+            if (	myTile.active && 
             myTile.gridLevel == targetTile.gridLevel &&
             myTile.gridY == targetTile.gridY)
             {
@@ -172,7 +168,7 @@ public class MahjongTileFactory
             }
         }
 
-        if (foundLeft == condFalse && foundRight == condFalse)
+        if (foundLeft && foundRight)
         {
             returnValue = false;
         }
