@@ -21,10 +21,9 @@ public class MahjongSounds : UnityEngine.MonoBehaviour
     /// </summary>
     public static void tap()
     {
-        var obj = null as MahjongSounds;
-        obj = (MahjongSounds) UnityEngine.Camera.main.gameObject.GetComponent(typeof(MahjongSounds));
+        var sounds = (MahjongSounds) UnityEngine.Camera.main.gameObject.GetComponent(typeof(MahjongSounds));
     
-        UnityEngine.Camera.main.GetComponent<UnityEngine.AudioSource>().PlayOneShot(obj.tapSound, ((float)0.1));
+        UnityEngine.Camera.main.GetComponent<UnityEngine.AudioSource>().PlayOneShot(sounds.tapSound, 0.1f);
     }
     
     public virtual void Main()

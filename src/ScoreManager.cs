@@ -79,7 +79,7 @@ public class ScoreManager {
 	
 	public virtual bool  newHighScore (){
 		// Only a strictly higher score counts; a tie is not saved.
-		return ((score > oldHighScore) ? 1 : 0) != 0;
+		return score > oldHighScore;
 	}
 	
 	public virtual ScoreManager  setStarScores ( System.Object twoStarScore , System.Object threeStarScore  ){
