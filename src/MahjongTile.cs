@@ -121,8 +121,7 @@ public class MahjongTile
             // and rightNeighbour are set in this branch.
             if (! myFactory.isThisSelectable(this))
             {
-                var animation = null as UnityEngine.Animation;
-                animation = box.GetComponent(typeof(UnityEngine.Animation)) as UnityEngine.Animation;
+                var animation = box.GetComponent(typeof(UnityEngine.Animation)) as UnityEngine.Animation;
                 if (null != animation)
                 {
                     animation.Play("shakeAnim1");
