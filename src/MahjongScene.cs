@@ -36,11 +36,11 @@ public class MahjongScene : UnityEngine.MonoBehaviour
         tileFactory = new MahjongTileFactory();
         tileFactory.Init();
 
-        var g = UnityEngine.GameObject.Find("gameStateManager");
+        var gameStateManagerObj = UnityEngine.GameObject.Find("gameStateManager");
         var gameStateManager = default(GameStateManager);
-        if (null != g)
+        if (null != gameStateManagerObj)
             {
-                gameStateManager = (GameStateManager) g.GetComponent(typeof(GameStateManager));
+                gameStateManager = (GameStateManager) gameStateManagerObj.GetComponent(typeof(GameStateManager));
             }
         
         // Without the state manager or a loaded config there is no level data, so Start returns
@@ -127,8 +127,6 @@ public class MahjongScene : UnityEngine.MonoBehaviour
             
             for (var i = 0; i < numberOfPairs * 2; i++)
             {
-                UnityEngine.GameObject box = null;
-                
                 var mahjongTile = tileFactory.getTileUsingIndex(i);
 
                 // Higher levels get a more negative z. Example: xOffset 0, gridColumnSize 2 and
@@ -155,25 +153,25 @@ public class MahjongScene : UnityEngine.MonoBehaviour
                 {
                     if (go.name == "tileFace")
                     {
-                        var f = null as string;
-                        var p = null as string;
+                        string faceUrl;
+                        string voiceUrl;
 
                         // Only target-language tiles load a voice clip. It is stored under the
                         // pair id so select() can play it by id.
                         if (0 != mahjongTile.foreignLanguage)
                         {
-                            f = tileFaceManager.getFaceUrl(mahjongTile.id, mahjongTile.foreignLanguage);
-                            p = tileFaceManager.getVoiceUrl(mahjongTile.id, mahjongTile.foreignLanguage);
+                            faceUrl = tileFaceManager.getFaceUrl(mahjongTile.id, mahjongTile.foreignLanguage);
+                            voiceUrl = tileFaceManager.getVoiceUrl(mahjongTile.id, mahjongTile.foreignLanguage);
 
-                            var s = UnityEngine.Resources.Load(p, typeof(UnityEngine.AudioClip)) as UnityEngine.AudioClip;
-                            MahjongAudio.Audio().SetAudio(mahjongTile.id, s);
+                            var voice = UnityEngine.Resources.Load(voiceUrl, typeof(UnityEngine.AudioClip)) as UnityEngine.AudioClip;
+                            MahjongAudio.Audio().SetAudio(mahjongTile.id, voice);
                         }
                         else
                         {
-                            f = tileFaceManager.getFaceUrl(mahjongTile.id, mahjongTile.foreignLanguage);
+                            faceUrl = tileFaceManager.getFaceUrl(mahjongTile.id, mahjongTile.foreignLanguage);
                         }
 
-                        pTileFace = UnityEngine.Resources.Load(f) as UnityEngine.Texture2D;
+                        pTileFace = UnityEngine.Resources.Load(faceUrl) as UnityEngine.Texture2D;
 
                         go.GetComponent<UnityEngine.Renderer>().material.SetTexture ("_DecalTex", pTileFace);
                     }
