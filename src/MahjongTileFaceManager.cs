@@ -19,12 +19,12 @@ public class MahjongTileFaceManager
         this.sourceLanguage = sourceLanguage;
         this.targetLanguage = targetLanguage;
 
-        var g = UnityEngine.GameObject.Find("gameStateManager");
+        var gameStateManagerObj = UnityEngine.GameObject.Find("gameStateManager");
 
-        if (null != g)
+        if (null != gameStateManagerObj)
         {
             gameStateManager = (GameStateManager)
-                g.GetComponent(typeof(GameStateManager));
+                gameStateManagerObj.GetComponent(typeof(GameStateManager));
         }
     }
 

@@ -19,10 +19,10 @@ public class MahjongTileFactory
 	
     public virtual void Init()
     {
-        var g = UnityEngine.GameObject.Find("gameStateManager");
-        if (null != g)
+        var gameStateManagerObj = UnityEngine.GameObject.Find("gameStateManager");
+        if (null != gameStateManagerObj)
         {
-            this.gameStateManager = (GameStateManager) g.GetComponent(typeof(GameStateManager));
+            this.gameStateManager = (GameStateManager) gameStateManagerObj.GetComponent(typeof(GameStateManager));
         }
     }
 	
