@@ -22,30 +22,14 @@ public class GUIResizer : UnityEngine.MonoBehaviour
         // Example: a 1024 x 768 screen gives scale 0.5, so a 200-wide inset at x 40 becomes 100
         // wide at x 20.
         var scale = UnityEngine.Mathf.Max(UnityEngine.Screen.width, UnityEngine.Screen.height) / MAX_SCREEN_WIDTH;
-        var newWidth = scale * originalInset.width;
 
         // Each value is computed from originalInset rather than the current inset, so repeated
         // frames do not compound the scaling.
         var pixelInset = this.GetComponent<UnityEngine.GUITexture>().pixelInset;
-        pixelInset.width = newWidth;
-        this.GetComponent<UnityEngine.GUITexture>().pixelInset = pixelInset;
-        
-        var newHeight = scale * originalInset.height;
-        
-        pixelInset = this.GetComponent<UnityEngine.GUITexture>().pixelInset;
-        pixelInset.height = newHeight;
-        this.GetComponent<UnityEngine.GUITexture>().pixelInset = pixelInset;
-        
-        var newX = scale * originalInset.x;
-        
-        pixelInset = this.GetComponent<UnityEngine.GUITexture>().pixelInset;
-        pixelInset.x = newX;
-        this.GetComponent<UnityEngine.GUITexture>().pixelInset = pixelInset;
-        
-        var newY = scale * originalInset.y;
-        
-        pixelInset = this.GetComponent<UnityEngine.GUITexture>().pixelInset;
-        pixelInset.y = newY;
+        pixelInset.width = scale * originalInset.width;
+        pixelInset.height = scale * originalInset.height;
+        pixelInset.x = scale * originalInset.x;
+        pixelInset.y = scale * originalInset.y;
         this.GetComponent<UnityEngine.GUITexture>().pixelInset = pixelInset;
     }
 
