@@ -5,7 +5,7 @@ using System.Text.RegularExpressions;
 using UnityEngine;
 using Xunit;
 
-/// <summary>One test a job, J1 to J9, played through the example's commands.</summary>
+/// <summary>One test a job, played through the example's commands.</summary>
 public class JobTests : GameTest
 {
     [Fact]
